@@ -324,7 +324,6 @@ public class LevelSuccessScript : MonoBehaviour {
 			return;
 		Panel.transform.GetChild (4).GetComponent<Text> ().text = "1";
 		Panel.transform.GetChild (5).GetComponent<Text> ().text = Car.transform.GetChild (8).GetChild (0).GetChild (0).GetComponent<MeshRenderer> ().material.name.Substring (0, Car.transform.GetChild (8).GetChild (0).GetChild (0).GetComponent<MeshRenderer> ().material.name.Length - 10);
-		game_succed = true;
 		Invoke ("ShowSuccessPanel", 1f);
 		Panel.transform.GetChild (6).GetComponent<Text> ().text = totalGetCheckPoints + " / 4";
 		Panel.transform.GetChild (7).GetComponent<Text> ().text = Car.name.ToString ();
@@ -336,6 +335,7 @@ public class LevelSuccessScript : MonoBehaviour {
             LevelCompletText.text = "    Level Fail";
 			LevelCompletText.color = Color.red;
 		} else {
+			game_succed = true;
 			if (PlayerPrefs.GetInt (GameControllerScript.whichlevel + "Unlock") <= ButtonsScript .Levels) {
 
                 PlayerPrefs.SetInt(GameControllerScript.whichlevel + "Unlock" , ButtonsScript .Levels  + 1 );

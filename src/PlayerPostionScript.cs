@@ -29,6 +29,7 @@ public class PlayerPostionScript : MonoBehaviour
 	LevelSuccessScript levelSuccess;
 
 	public bool add_time;
+	HashSet<string> reached = new HashSet<string>();
     int count = 0;
     void Start()
 	{
@@ -218,6 +219,9 @@ public class PlayerPostionScript : MonoBehaviour
 				// A checkpoint named "5" sets WayPoint to 4 and targets the sibling named "3"; a
 				// name that is not a number is caught and printed.
 				WayPoint = int.Parse(other.name) - 1;
+				if (reached.Add(other.name)) {
+					levelSuccess.totalGetCheckPoints++;
+				}
 				NextCheck = other.transform.parent.Find((WayPoint - 1) + string.Empty).gameObject;
 			}
 			catch(Exception ex){
