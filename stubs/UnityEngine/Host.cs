@@ -86,7 +86,7 @@ namespace UnityEngine
                 b.Call("Start");
             }
             foreach (var method in new[] { "Update", "OnGUI" })
-                foreach (var b in live.Where(b => b.enabled && !b.destroyed && b.gameObject.activeInHierarchy))
+                foreach (var b in live.Where(b => b.enabled && b.gameObject.activeInHierarchy))
                     b.Call(method);
             for (int i = 0; i < invokes.Count; i++)
             {
