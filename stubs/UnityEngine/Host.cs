@@ -33,8 +33,8 @@ namespace UnityEngine
             PlayerPrefs.file = path;
             PlayerPrefs.values.Clear();
             if (File.Exists(path))
-                foreach (var line in File.ReadAllLines(path))
-                    PlayerPrefs.values[line.Split('=')[0]] = int.Parse(line.Split('=')[1]);
+                foreach (var pair in File.ReadAllLines(path).Select(line => line.Split('=')))
+                    PlayerPrefs.values[pair[0]] = int.Parse(pair[1]);
         }
 
         internal static void Load(object name)
