@@ -32,11 +32,15 @@ public static class Example
         var finish = Race(names);
         for (int i = 4; i < finish.Panel.transform.childCount; i += 4)
             if (finish.Panel.transform.GetChild(i).GetComponent<Text>().text != "")
-                Console.WriteLine(string.Join(" | ", Enumerable.Range(i, 4).Select(c => finish.Panel.transform.GetChild(c).GetComponent<Text>().text)));
+                Console.WriteLine(Row(finish, i / 4));
         Console.WriteLine(finish.LevelCompletText.text.Trim());
         Console.WriteLine($"coins {PlayerPrefs.GetInt("coins")}, {mode}Unlock {PlayerPrefs.GetInt(mode + "Unlock")}, drop1 {PlayerPrefs.GetInt("drop1")}");
         return 0;
     }
+
+    // Row r of the results panel: its four texts, children 4r to 4r + 3.
+    public static string Row(LevelSuccessScript finish, int r) =>
+        string.Join(" | ", Enumerable.Range(r * 4, 4).Select(c => finish.Panel.transform.GetChild(c).GetComponent<Text>().text));
 
     // The main menu: Mainmenuscruptad with its panels, ButtonsScript with its level panel.
     public static ButtonsScript Menu(out Mainmenuscruptad menu)

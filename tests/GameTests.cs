@@ -30,9 +30,6 @@ public abstract class EngineTest
         return Example.Race(cars);
     }
 
-    protected static string Row(LevelSuccessScript finish, int row) =>
-        string.Join("|", Enumerable.Range(row * 4, 4).Select(i => finish.Panel.transform.GetChild(i).GetComponent<Text>().text));
-
     protected static void Cross(LevelSuccessScript finish, GameObject car) =>
         finish.gameObject.SendMessage("OnTriggerEnter", car.GetComponent<Collider>());
 }
@@ -150,8 +147,8 @@ public class RaceTests : EngineTest
     public void Race_PlayerFirstOrSecondSucceeds_OtherwiseFails()
     {
         var finish = Race(1, "Player", "A", "B", "C");
-        Assert.Equal("1|Red|17|Player", Row(finish, 1));
-        Assert.Equal("4|White|17.75|C", Row(finish, 4));
+        Assert.Equal("1 | Red | 17 | Player", Example.Row(finish, 1));
+        Assert.Equal("4 | White | 17.75 | C", Example.Row(finish, 4));
         Assert.True(LevelSuccessScript.game_succed);
         Assert.Equal(1, PlayerPrefs.GetInt("1Unlock"));
         Assert.Equal(1, Logged("Ad: level complete"));
@@ -216,7 +213,7 @@ public class RaceTests : EngineTest
     {
         var finish = Race(4, "A", "Player");
         Assert.Equal(12, finish.Panel.transform.childCount);
-        Assert.Equal("2|Blue|17.25|Player", Row(finish, 2));
+        Assert.Equal("2 | Blue | 17.25 | Player", Example.Row(finish, 2));
         Assert.True(LevelSuccessScript.game_failed);
 
         Race(4, "Player", "A");
@@ -229,7 +226,7 @@ public class RaceTests : EngineTest
         var finish = Race(3, "Player", "A");
         Assert.Equal("CheckPoints", finish.Panel.transform.GetChild(2).GetComponent<Text>().text);
         Assert.Equal(8, finish.Panel.transform.childCount);
-        Assert.Equal("1|Red|4 / 4|Player", Row(finish, 1));
+        Assert.Equal("1 | Red | 4 / 4 | Player", Example.Row(finish, 1));
         Assert.True(LevelSuccessScript.game_succed);
         Assert.Equal(1, PlayerPrefs.GetInt("3Unlock"));
     }
@@ -268,7 +265,7 @@ public class RaceTests : EngineTest
 
         finish = Race(2, "A", "B", "Player", "C");
         Assert.Equal("Level Fail", finish.LevelCompletText.text);
-        Assert.Equal("3|Green|", Row(finish, 3)[..8]);
+        Assert.StartsWith("3 | Green | ", Example.Row(finish, 3));
         Assert.False(Host.objects.Single(g => g.name == "Player").GetComponent<RCC_CarControllerV3>().enabled);
     }
 }

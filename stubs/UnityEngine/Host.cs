@@ -98,7 +98,7 @@ namespace UnityEngine
                         b.Call(method);
                 }
             }
-            foreach (var o in doomed.ToList())
+            foreach (var o in doomed)
                 Remove(o);
             doomed.Clear();
             key = null;
