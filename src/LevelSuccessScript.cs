@@ -80,7 +80,7 @@ public class LevelSuccessScript : MonoBehaviour {
 
 		if (GameControllerScript.whichlevel == 2) {
 			if (start_varible == true) {
-				start_time = Time.deltaTime;
+				start_time = StartTime;
 				carTime [index] = Time.time - start_time;
 				carTime [index + 1] = Time.time - start_time;
 				carTime [index + 2] = Time.time - start_time;

@@ -74,7 +74,7 @@ public class Mainmenuscruptad : MonoBehaviour
     public void onquitgameNooooo()
     {
         quitpanel.SetActive(false);
-        
+        AudioListener.volume = 1;
     }
 
     // Update is called once per frame

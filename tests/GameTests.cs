@@ -79,6 +79,10 @@ public class MenuTests : EngineTest
         Host.Step();
         Assert.False(menu.quitpanel.activeSelf);
         Assert.Equal(1, AudioListener.volume);
+        Host.Press(KeyCode.Escape);
+        Host.Step();
+        menu.onquitgameNooooo();
+        Assert.Equal(1, AudioListener.volume);
 
         menu.onquitgameyesss();
         Assert.True(Host.quit);
