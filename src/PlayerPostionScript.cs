@@ -69,12 +69,12 @@ public class PlayerPostionScript : MonoBehaviour
 		}
 		// Rows are sorted ascending by waypoint, then distance; position is the sorted row index
 		// plus one.
-		float[,] sortedeElement = Sort(elem_array);
+		float[,] sortedElements = Sort(elem_array);
 		
         for (int a = 0 ; a < AICar.Length+1 ; a++){
 			// Found by matching values, so an AI car with an identical pair can take the player's
 			// place.
-			if(sortedeElement[a,0] == WayPoint && sortedeElement[a,1] == DistanceRemain){
+			if(sortedElements[a,0] == WayPoint && sortedElements[a,1] == DistanceRemain){
 				
 					PlayerPostion = a+1;
 					break;
@@ -84,7 +84,7 @@ public class PlayerPostionScript : MonoBehaviour
 		// The last sorted row is eliminated; when it is the player, the level fails and the car
 		// controller is disabled.
 		if (Elemination) {
-			if (sortedeElement [AICar.Length, 0] == WayPoint && sortedeElement [AICar.Length, 1] == DistanceRemain) {
+			if (sortedElements [AICar.Length, 0] == WayPoint && sortedElements [AICar.Length, 1] == DistanceRemain) {
 				Debug.Log ("Fail");
 				LevelSuccessScript.game_failed = true;
 				gameObject.GetComponent<RCC_CarControllerV3> ().enabled = false;
@@ -98,7 +98,7 @@ public class PlayerPostionScript : MonoBehaviour
 			} else {
 
 				for (int a = 0; a < AICar.Length; a++) {
-					if (sortedeElement[AICar.Length,0] == AICar[a].wayPointName && sortedeElement[AICar.Length,1] == AICar[a].RemainsDistance ) {
+					if (sortedElements[AICar.Length,0] == AICar[a].wayPointName && sortedElements[AICar.Length,1] == AICar[a].RemainsDistance ) {
 						levelSuccess.AddCar (AICar [a].gameObject);
 						AICar [a].gameObject.SetActive (false);
 
