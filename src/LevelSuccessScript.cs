@@ -184,7 +184,7 @@ public class LevelSuccessScript : MonoBehaviour {
 
 					}
 				Panel.transform.GetChild (a * 4 + 2).GetComponent<Text> ().text = carTime[a-1].ToString ();
-					Panel.transform.GetChild (a * 4 + 3).GetComponent<Text> ().text = totalCar [a - 1].name.ToString ();
+					Panel.transform.GetChild (a * 4 + 3).GetComponent<Text> ().text = totalCar [a - 1].name;
 					rank += 1;
 
 
@@ -238,7 +238,7 @@ public class LevelSuccessScript : MonoBehaviour {
 
 				}
 				Panel.transform.GetChild (a * 4 + 2).GetComponent<Text> ().text = carTime[a-1].ToString();
-				Panel.transform.GetChild (a * 4 + 3).GetComponent<Text> ().text = totalCar [a - 1].name.ToString ();
+				Panel.transform.GetChild (a * 4 + 3).GetComponent<Text> ().text = totalCar [a - 1].name;
 				rank += 1;
 
 
@@ -286,7 +286,6 @@ public class LevelSuccessScript : MonoBehaviour {
                 if (levelfailcount == 3) {
                     Debug.Log("Fail Count 333");
                     Invoke("onlevelfailadsadi", 0.3f);
-                levelfailcount = 0;
                 levelfailcount = PlayerPrefs.GetInt("drop1") - 3;
                     PlayerPrefs.SetInt("drop1", levelfailcount);
 
@@ -326,7 +325,7 @@ public class LevelSuccessScript : MonoBehaviour {
 		Panel.transform.GetChild (5).GetComponent<Text> ().text = Car.transform.GetChild (8).GetChild (0).GetChild (0).GetComponent<MeshRenderer> ().material.name.Substring (0, Car.transform.GetChild (8).GetChild (0).GetChild (0).GetComponent<MeshRenderer> ().material.name.Length - 10);
 		Invoke ("ShowSuccessPanel", 1f);
 		Panel.transform.GetChild (6).GetComponent<Text> ().text = totalGetCheckPoints + " / 4";
-		Panel.transform.GetChild (7).GetComponent<Text> ().text = Car.name.ToString ();
+		Panel.transform.GetChild (7).GetComponent<Text> ().text = Car.name;
 
 		if (totalGetCheckPoints < 4 || GameControllerScript.timeLeft <= 0) {
 			Debug.Log("Checkdfhj");
@@ -384,7 +383,7 @@ public class LevelSuccessScript : MonoBehaviour {
 
 				}
 				Panel.transform.GetChild (a * 4 + 2).GetComponent<Text> ().text = carTime [a - 1].ToString ();
-				Panel.transform.GetChild (a * 4 + 3).GetComponent<Text> ().text = totalCar [a - 1].name.ToString ();
+				Panel.transform.GetChild (a * 4 + 3).GetComponent<Text> ().text = totalCar [a - 1].name;
 				rank += 1;
 
 			}

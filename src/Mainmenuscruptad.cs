@@ -15,9 +15,6 @@ public class Mainmenuscruptad : MonoBehaviour
         // The static instance refers to the latest Mainmenuscruptad that ran Start.
         instance = this;
 
-        if (continueint == 0)
-        {
-        }
         // PlayerPrefs "continuegame" set to 1 skips the main menu and opens the panels through
         // ButtonsScript; 0 shows the main menu.
         if (PlayerPrefs.GetInt("continuegame", 0) == 1)

@@ -222,7 +222,7 @@ public class PlayerPostionScript : MonoBehaviour
 				if (reached.Add(other.name)) {
 					levelSuccess.totalGetCheckPoints++;
 				}
-				NextCheck = other.transform.parent.Find((WayPoint - 1) + string.Empty).gameObject;
+				NextCheck = other.transform.parent.Find((WayPoint - 1).ToString()).gameObject;
 			}
 			catch(Exception ex){
 				print (ex.Message);
