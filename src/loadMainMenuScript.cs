@@ -5,7 +5,7 @@ using UnityEngine.UI;
 public class loadMainMenuScript : MonoBehaviour {
 
     /// <summary>
-    /// Counts down six seconds of unscaled game time before loading scene 1.
+    /// Counts down six seconds of game time before loading scene 1.
     /// </summary>
     private float totalTime = 6f;
     public Text LoadingText;
